@@ -39,6 +39,19 @@ public class Bat : MonoBehaviour {
                     selectEnemy();
             }
         }
+
+        if(Input.GetKeyDown(KeyCode.Space))
+        {
+            spotLight.spotAngle += 1;
+            Debug.Log("firstlog");
+        }
+
+
+
+        else if(Input.GetKeyDown (KeyCode.DownArrow))
+        {
+            spotLight.spotAngle -= 1;
+        }
     }
 
     void attackEnemy()
