@@ -119,7 +119,7 @@ public class Bat : MonoBehaviour {
         var results = new List<Collider2D>();
         do
         {
-            int size = Physics2D.OverlapCircle(transform.position, 1, contactFilter, colliders);
+            int size = Physics2D.OverlapCircle(transform.position, 1, contactFilter, results);
             foreach (var col in results)
             {
                 if (col.gameObject.tag.ToString() == "Enemy")
