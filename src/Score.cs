@@ -28,8 +28,8 @@ public class Score : MonoBehaviour {
             {
                 if(Input.GetTouch(0).phase == TouchPhase.Ended)
                 {
-                    float gg = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position).y;
-                    if (gg < 13f)
+                    float touchY = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position).y;
+                    if (touchY < 13f)
                     {
                         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
                     }
