@@ -114,19 +114,17 @@ public class Bat : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.1f);
         target.SetActive(true);
-        Collider2D[] colliders = new Collider2D[10];
         var contactFilter = new ContactFilter2D();
         var results = new List<Collider2D>();
         do
         {
-            int size = Physics2D.OverlapCircle(transform.position, 1, contactFilter, results);
+            Physics2D.OverlapCircle(transform.position, 1, contactFilter, results);
             foreach (var col in results)
             {
-                if (col.gameObject.tag.ToString() == "Enemy")
+                if (col.gameObject.tag == "Enemy")
                 {
-                    var x = col.transform.position;
-                    var y = new Vector3(x.x, 1f, x.z);
-                    target.transform.position = y;
+                    var position = col.transform.position;
+                    target.transform.position = new Vector3(position.x, 1f, position.z);
                     target.transform.parent = col.transform;
                     selectedEnemy = col.gameObject;
                     break;
