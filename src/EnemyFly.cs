@@ -20,15 +20,12 @@ public class EnemyFly : MonoBehaviour
         speedY = Random.Range(0, 2) <= 0 ? speed : speed * -1;
 
         // The magnitude becomes 0.5 to 1 times speed; for example, -5 times 0.8 gives -4.
-        float newX = speedX*Random.Range(0.5f, 1f);
-        float newY = speedY*Random.Range(0.5f, 1f);
-
-        speedX = newX;
-        speedY = newY;
+        speedX = speedX*Random.Range(0.5f, 1f);
+        speedY = speedY*Random.Range(0.5f, 1f);
 
 
         rb2d = GetComponent<Rigidbody2D>();
-        rb2d.velocity = new Vector2(newX, newY);
+        rb2d.velocity = new Vector2(speedX, speedY);
     }
 
     void OnTriggerEnter2D(Collider2D col){
